@@ -101,20 +101,24 @@ public class Game
     movement.DSMesh = Kid(player, "KidDustSucker", out movement.DSAnim, out movement.DSSpine);
     LeafBlower leafBlower = player.AddComponent<LeafBlower>();
     leafBlower.enabled = false;
-    leafBlower.pS = player.AddComponent<ParticleSystem>();
-    leafBlower.audioSource = player.AddComponent<AudioSource>();
-    leafBlower.audioSource.volume = 0;
+    (leafBlower.pS, leafBlower.audioSource) = Tool(player);
     Vacuum vacuum = player.AddComponent<Vacuum>();
     vacuum.enabled = false;
     vacuum.groundCheck = groundCheck;
-    vacuum.pS = player.AddComponent<ParticleSystem>();
-    vacuum.audioSource = player.AddComponent<AudioSource>();
-    vacuum.audioSource.volume = 0;
+    (vacuum.pS, vacuum.audioSource) = Tool(player);
     PlayerJoining joining = player.AddComponent<PlayerJoining>();
     joining.movement = movement;
     joining.spawnLocationPlayer = new[] { new Vector3(2, 1, 0), new Vector3(0, 1, 0) };
     players.Add(player);
     joinPanel.gameObject.SendMessage("OnPlayerJoined");
+  }
+
+  // Each tool's particles and its sound, silent until it shoots.
+  static (ParticleSystem, AudioSource) Tool(GameObject player)
+  {
+    AudioSource sound = player.AddComponent<AudioSource>();
+    sound.volume = 0;
+    return (player.AddComponent<ParticleSystem>(), sound);
   }
 
   static GameObject Kid(GameObject player, string name, out Animator anim, out GameObject spine)
