@@ -19,13 +19,11 @@ namespace UnityEngine
   {
     public Vector3 velocity;
     public float drag;
-    public float mass = 1;
-    public bool useGravity = true;
     internal Vector3 force;
 
     public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
     {
-      if (mode == ForceMode.Impulse) velocity += f / mass;
+      if (mode == ForceMode.Impulse) velocity += f;
       else force += f;
     }
   }
@@ -33,8 +31,8 @@ namespace UnityEngine
   public class Collider : Component
   {
     public bool isTrigger;
-    public Vector3 size = Vector3.one;
-    internal Bounds bounds => new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale));
+    // A box of the object's scale.
+    internal Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     // The rigidbody on this object or on a parent.
     internal Rigidbody attachedRigidbody
     {
@@ -73,7 +71,7 @@ namespace UnityEngine
       List<Collider> solid = colliders.Where(c => !c.isTrigger).ToList();
       foreach (Rigidbody rb in GameObject.all.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(rb => rb != null))
       {
-        Vector3 v = rb.velocity + (rb.useGravity ? gravity * dt : Vector3.zero) + rb.force / rb.mass * dt;
+        Vector3 v = rb.velocity + (gravity + rb.force) * dt;
         rb.velocity = v * MathF.Max(0, 1 - rb.drag * dt);
         rb.force = Vector3.zero;
         rb.transform.position += rb.velocity * dt;
