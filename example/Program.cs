@@ -16,7 +16,6 @@ public class Game
   public GameObject crate, door, cameraObject;
   public Button button;
   public BearTrap trap;
-  public FallOff fallOff;
   public LevelFinish finish;
   public PlayerJoiningGUI joinPanel;
 
@@ -70,7 +69,7 @@ public class Game
     trap.animator = trap.gameObject.AddComponent<Animator>();
     trap.audioSource = trap.gameObject.AddComponent<AudioSource>();
     trap.clip = new AudioClip();
-    fallOff = Box("FallOff", new Vector3(12, -10, 0), new Vector3(200, 2, 20), true).AddComponent<FallOff>();
+    FallOff fallOff = Box("FallOff", new Vector3(12, -10, 0), new Vector3(200, 2, 20), true).AddComponent<FallOff>();
     fallOff.tpPos = new GameObject("TpPos");
     fallOff.tpPos.transform.position = new Vector3(1, 1, 0);
     finish = Box("Finish", new Vector3(20, 1, 0), new Vector3(4, 2, 4), true).AddComponent<LevelFinish>();
