@@ -66,12 +66,7 @@ namespace UnityEngine.SceneManagement
     internal static void Load()
     {
       if (next == null) return;
-      foreach (GameObject g in GameObject.all)
-      {
-        Transform root = g.transform;
-        while (root.parent != null) root = root.parent;
-        g.destroyed = !root.gameObject.kept;
-      }
+      foreach (GameObject g in GameObject.all) g.destroyed = !g.transform.root.gameObject.kept;
       GameObject.all.RemoveAll(g => g.destroyed);
       int index = scenes.FindIndex(s => s.name == next);
       sceneName = next;

@@ -16,9 +16,7 @@ namespace UnityEngine
 
     public static void DontDestroyOnLoad(Object target)
     {
-      Transform t = target is Component c ? c.transform : ((GameObject)target).transform;
-      while (t.parent != null) t = t.parent;
-      t.gameObject.kept = true;
+      (target is Component c ? c.transform : ((GameObject)target).transform).root.gameObject.kept = true;
     }
   }
 
@@ -107,6 +105,7 @@ namespace UnityEngine
         foreach (Transform c in children) c.position += move;
       }
     }
+    public Transform root => parent == null ? this : parent.root;
     public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 up => rotation * Vector3.up;
