@@ -28,13 +28,14 @@ public class PlayerJoining : MonoBehaviour
     {
       players[0].GetComponent<LeafBlower>().enabled = true; // enables input reading in leafblower script
       players[1].GetComponent<Vacuum>().enabled = true;
+      players[0].transform.Find("KidLeafBlower").gameObject.SetActive(true);
       players[1].transform.Find("KidDustSucker").gameObject.SetActive(true); // enables specyfic gameObject
       for (int i = 0; i < players.Length; i++)
       {
         // Movement is enabled here for every player once both exist, so input only drives them
         // from this point.
         players[i].GetComponent<Movement>().enabled = true; // enables input reading in the movement player
-        transform.position = spawnLocationPlayer[i]; // sets the position to spawn location
+        players[i].transform.position = spawnLocationPlayer[i]; // sets the position to spawn location
       }
     }
   }
