@@ -8,7 +8,7 @@ public class GroundCheck : MonoBehaviour
   private void OnTriggerStay(Collider other)
   {
     // Checks if what ever we are colliding with is on the ground layer
-    isGrounded = other && ((1 << other.gameObject.layer) & groundLayerMask) != 0;
+    isGrounded |= other && ((1 << other.gameObject.layer) & groundLayerMask) != 0;
   }
 
   /// <summary>

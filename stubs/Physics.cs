@@ -81,8 +81,10 @@ namespace UnityEngine
       }
 
       var now = new HashSet<(Collider, Collider)>();
-      foreach (Collider t in colliders.Where(c => c.isTrigger))
-        foreach (Collider c in solid)
+      List<Collider> triggers = colliders.Where(c => c.isTrigger).ToList();
+      // A trigger meets the solid colliders and the triggers after it, so two triggers make one pair.
+      foreach (Collider t in triggers)
+        foreach (Collider c in solid.Concat(triggers.Skip(triggers.IndexOf(t) + 1)))
         {
           Rigidbody a = t.attachedRigidbody, b = c.attachedRigidbody;
           if ((a != null || b != null) && a != b && t.bounds.Intersects(c.bounds)) now.Add((t, c));
