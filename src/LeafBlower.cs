@@ -64,9 +64,9 @@ public class LeafBlower : MonoBehaviour
     }
     else
     {
-      if (audioSource.volume != 0)
+      if (audioSource.volume > 0.01f)
       {
-        // Fades out twice as fast as it fades in. Stop only runs once volume is exactly 0.
+        // Fades out twice as fast as it fades in. Stop runs once volume is at 0.01 or below.
         audioSource.volume = Mathf.Lerp(audioSource.volume, 0, Time.deltaTime * 8);
       }
       else if (audioSource.isPlaying)

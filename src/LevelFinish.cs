@@ -18,7 +18,7 @@ public class LevelFinish : MonoBehaviour
     // Clamped to 0..2 so extra enter or exit events cannot push the count out of range. Loading
     // starts on reaching 2.
     playersFinished = Mathf.Clamp(playersFinished, 0, 2);
-    if (playersFinished == 2)
+    if (other.gameObject.tag == "Player" && playersFinished == 2)
     {
       StartCoroutine(LoadScene());
     }
