@@ -50,6 +50,10 @@ public class JobTests
     Assert.All(g.players, p => Assert.True(p.GetComponent<Movement>().enabled));
     Assert.True(g.players[1].transform.Find("KidDustSucker").gameObject.activeSelf);
     Near(new Vector3(0, 1, 0), g.players[1].transform.position);
+    g = Play("join", "join", "wait 0.1");
+    Assert.True(g.players[0].transform.Find("KidLeafBlower").gameObject.activeSelf);
+    Near(new Vector3(2, 1, 0), g.players[0].transform.position);
+    Near(new Vector3(0, 1, 0), g.players[1].transform.position);
   }
 
   [Fact]
@@ -72,6 +76,13 @@ public class JobTests
     Assert.True(m.groundCheck.isGrounded);
     Assert.Equal(m.groundDrag, m.rb.drag);
     Near(new Vector3(2, 1, 0), g.players[0].transform.position);
+    UnityEngine.SceneManagement.SceneManager.LoadScene("Level2");
+    Put(g.players[0], 9, 1);
+    g.Do("wait 0.5");
+    g.Do("1 Jump 0");
+    g.Do("1 Jump 1");
+    g.Do("wait 0.1");
+    Assert.True(g.players[0].transform.position.y > 1.5f);
   }
 
   [Fact]
