@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Each test plays the example's level with its typed input; a player is put somewhere only to save a walk.
-public class JobTests
+public class GameTests
 {
   static Game Play(params string[] lines)
   {
@@ -25,7 +25,7 @@ public class JobTests
   static Vector3 Velocity(GameObject player) => player.GetComponent<Rigidbody>().velocity;
 
   [Fact]
-  public void J1_JoinScreen()
+  public void JoinPanelShowsWhoHasJoined()
   {
     Game g = Play();
     Assert.Equal("Player 1: Press start to join\nPlayer 2: Press start to join", g.joinPanel.text.text);
@@ -38,7 +38,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J2_Spawn()
+  public void PlayersSpawnWithTheirTools()
   {
     Game g = Play("join", "wait 0.1");
     Assert.True(g.players[0].transform.Find("KidLeafBlower").gameObject.activeSelf);
@@ -57,7 +57,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J3_Run()
+  public void PlayerRuns()
   {
     Game g = Both("1 Move 1", "wait 0.2");
     Assert.True(Velocity(g.players[0]).x > 2);
@@ -65,7 +65,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J4_JumpAndLand()
+  public void PlayerJumpsAndLands()
   {
     Game g = Both("1 Jump 1", "wait 0.1", "1 Jump 0", "wait 0.1");
     Movement m = g.players[0].GetComponent<Movement>();
@@ -86,7 +86,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J5_Restart()
+  public void RestartReturnsToTheLevelStart()
   {
     Game g = Both("1 Move 1", "wait 0.3", "1 Restart 1", "wait 0.1");
     Near(new Vector3(2, 1, 0), g.players[0].transform.position);
@@ -101,7 +101,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J6_FacingAnimationAndAim()
+  public void FacingAnimationAndAim()
   {
     Game g = Both("2 Move -1", "wait 0.3");
     Movement m = g.players[1].GetComponent<Movement>();
@@ -115,7 +115,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J7_LeafBlower()
+  public void LeafBlowerPushesTheCrate()
   {
     Game g = Both("1 Shoot 1", "wait 0.2");
     LeafBlower blower = g.players[0].GetComponent<LeafBlower>();
@@ -129,7 +129,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J8_Vacuum()
+  public void VacuumPullsTheCrate()
   {
     Game g = Both();
     Put(g.crate, -2.5f, 0.5f);
@@ -142,7 +142,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J9_ButtonAndDoor()
+  public void CrateOnTheButtonRaisesTheDoor()
   {
     Game g = Play();
     Put(g.crate, 9, 0.5f);
@@ -156,7 +156,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J10_BearTrap()
+  public void BearTrapCatchesAndReopens()
   {
     Game g = Both("2 Move -1", "wait 0.5", "2 Move 0");
     Assert.True(g.trap.animator.GetBool("Closed"));
@@ -167,7 +167,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J11_FallOff()
+  public void FallingOffMovesThePlayerBack()
   {
     Game g = Play("join", "wait 0.1");
     Put(g.players[0], -8, 1);
@@ -176,7 +176,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J12_LevelFinish()
+  public void BothAtTheFinishLoadTheNextLevel()
   {
     Game g = Both();
     Put(g.players[0], 20, 1);
@@ -193,7 +193,7 @@ public class JobTests
   }
 
   [Fact]
-  public void J13_Camera()
+  public void CameraFollowsBothPlayers()
   {
     Game g = Both("wait 3");
     Near(new Vector3(1, 4.8f, -12.4f), g.cameraObject.transform.position);
