@@ -136,17 +136,17 @@ public class Game
   // One typed line: join, <player> <Action> <x> [<y>], or wait <seconds>. Gives what is printed.
   public string Do(string line)
   {
-    string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    float[] n = w.Skip(1).Select(s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
-    if (w.Length == 0 || w[0].StartsWith("#")) return "";
-    if (w.Length == 1 && w[0] == "join") Join();
-    else if (w.Length == 2 && w[0] == "wait" && n[0] >= 0) { Engine.Run(n[0]); return State(); }
-    else if (w.Length is 3 or 4 && int.TryParse(w[0], out int p) && !n.Skip(1).Any(float.IsNaN)
-      && new[] { "Move", "Jump", "Restart", "Shoot", "ShootDirection" }.Contains(w[1]))
+    string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    float[] numbers = words.Skip(1).Select(s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
+    if (words.Length == 0 || words[0].StartsWith("#")) return "";
+    if (words.Length == 1 && words[0] == "join") Join();
+    else if (words.Length == 2 && words[0] == "wait" && numbers[0] >= 0) { Engine.Run(numbers[0]); return State(); }
+    else if (words.Length is 3 or 4 && int.TryParse(words[0], out int player) && !numbers.Skip(1).Any(float.IsNaN)
+      && new[] { "Move", "Jump", "Restart", "Shoot", "ShootDirection" }.Contains(words[1]))
     {
-      if (p < 1 || p > players.Count) return "player " + p + " has not joined";
-      object value = w[1] is "Move" or "ShootDirection" ? new Vector2(n[1], w.Length == 4 ? n[2] : 0) : n[1];
-      players[p - 1].SendMessage("On" + w[1], new InputAction.CallbackContext(value));
+      if (player < 1 || player > players.Count) return "player " + player + " has not joined";
+      object value = words[1] is "Move" or "ShootDirection" ? new Vector2(numbers[1], words.Length == 4 ? numbers[2] : 0) : numbers[1];
+      players[player - 1].SendMessage("On" + words[1], new InputAction.CallbackContext(value));
     }
     else return "not a command: " + line;
     return "";
@@ -154,7 +154,7 @@ public class Game
 
   string State()
   {
-    var s = new List<string> { FormattableString.Invariant($"time {Time.time:F2} scene {SceneManager.sceneName}") };
+    var lines = new List<string> { FormattableString.Invariant($"time {Time.time:F2} scene {SceneManager.sceneName}") };
     for (int i = 0; i < players.Count; i++)
     {
       Movement m = players[i].GetComponent<Movement>();
@@ -164,11 +164,11 @@ public class Game
       LeafBlower leafBlower = players[i].GetComponent<LeafBlower>();
       AudioSource sound = vacuum.enabled ? vacuum.audioSource : leafBlower.audioSource;
       ParticleSystem particles = vacuum.enabled ? vacuum.pS : leafBlower.pS;
-      s.Add(FormattableString.Invariant($"player {i + 1} at {players[i].transform.position} velocity {rb.velocity} grounded {m.groundCheck.isGrounded} facing {(m.direction ? "right" : "left")} Running {kid.GetBool("Running")} Jumping {kid.GetBool("Jumping")} {(vacuum.enabled ? "vacuum" : "leaf blower")} volume {sound.volume:F2} particles {particles.particleCount}"));
+      lines.Add(FormattableString.Invariant($"player {i + 1} at {players[i].transform.position} velocity {rb.velocity} grounded {m.groundCheck.isGrounded} facing {(m.direction ? "right" : "left")} Running {kid.GetBool("Running")} Jumping {kid.GetBool("Jumping")} {(vacuum.enabled ? "vacuum" : "leaf blower")} volume {sound.volume:F2} particles {particles.particleCount}"));
     }
-    s.Add(FormattableString.Invariant($"crate at {crate.transform.position} door height {door.transform.position.y:F2} button Pressed {button.anim.GetBool("Pressed")} trap Closed {trap.animator.GetBool("Closed")} transition end {finish.transitionAnim.GetBool("end")}"));
-    s.Add($"join text \"{joinPanel.text.text.Replace("\n", " / ")}\" shows {joinPanel.text.enabled && joinPanel.panel.activeSelf} camera at {cameraObject.transform.position}");
-    return string.Join("\n", s);
+    lines.Add(FormattableString.Invariant($"crate at {crate.transform.position} door height {door.transform.position.y:F2} button Pressed {button.anim.GetBool("Pressed")} trap Closed {trap.animator.GetBool("Closed")} transition end {finish.transitionAnim.GetBool("end")}"));
+    lines.Add($"join text \"{joinPanel.text.text.Replace("\n", " / ")}\" shows {joinPanel.text.enabled && joinPanel.panel.activeSelf} camera at {cameraObject.transform.position}");
+    return string.Join("\n", lines);
   }
 
   static void Main()
